@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -103,6 +102,8 @@ namespace UFODefense
 
             //create the missile pad
             m_missilepad = new MissilePad(this, m_spriteBatch, Content, m_randomizer);
+            //components added during base.Initialize are not initialized by it, so do it here
+            m_missilepad.Initialize();
 
             //load the song
             m_song = Content.Load<Song>("Music/MainTheme");

@@ -82,8 +82,8 @@ namespace UFODefense
             //iterate through all UFOs
             for (int i = m_observers.Count - 1; i >= 0; i--)
             {
-                //if the rectangle collides with the ufo rectangle
-                if (rectangle.Intersects(m_observers[i].location))
+                //if the rectangle collides with the rectangle of a ufo still in play (a landed one is disabled)
+                if (m_observers[i].Enabled && rectangle.Intersects(m_observers[i].location))
                 {
                     //destroy the UFO
                     m_observers[i].Destroy();
