@@ -7,8 +7,9 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 namespace UFODefense {
     /// <summary>
-    /// Animated explosion. Like the other components it adds itself to Game.Components, so the game
-    /// drives its Initialize, LoadContent and Update.
+    /// Animated explosion, created by a missile where it hits a UFO. Like the other components it
+    /// adds itself to Game.Components, so the game drives its Initialize, LoadContent, Update and
+    /// Draw.
     /// </summary>
     class Explosion : DrawableGameComponent {
         SpriteBatch m_spriteBatch;
@@ -19,6 +20,7 @@ namespace UFODefense {
         private bool m_timeSet;
         private SoundEffect m_explosionS;
         private float m_radius;
+        private int m_frame;
         public Explosion(Game game, SpriteBatch SB, ContentManager CM, Vector2 position)
             : base(game) {
             m_spriteBatch = SB;
@@ -53,14 +55,27 @@ namespace UFODefense {
             float gtime = (float)gameTime.TotalGameTime.TotalMilliseconds;
             if (!m_timeSet) {
                 m_creationTime = gtime;
+                m_timeSet = true;
+                m_explosionS.Play();
             }
             float timeDiff = gtime - m_creationTime;
+            // Ends before the frame index reaches EXPLOSION_FRAMES.
+            if (timeDiff >= Definitions.EXPLOSION_LIFETIME) {
+                Enabled = false;
+                Visible = false;
+                return;
+            }
             // One frame per 100 ms of timeDiff: 350 ms gives index 3, and ten frames cover 1000
             // ms, the value of EXPLOSION_LIFETIME.
-            int frame = (int)Math.Floor(timeDiff / 100);
+            m_frame = (int)Math.Floor(timeDiff / 100);
             // Half the current frame's width, so the radius follows the frame being shown.
-            m_radius = m_explosionFrames[frame].Width / 2;
+            m_radius = m_explosionFrames[m_frame].Width / 2;
             base.Update(gameTime);
+        }
+
+        public override void Draw(GameTime gameTime) {
+            m_spriteBatch.Draw(m_explosionFrames[m_frame], new Vector2(m_position.X - m_radius, m_position.Y - m_radius), Color.White);
+            base.Draw(gameTime);
         }
     }
 }

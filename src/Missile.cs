@@ -6,8 +6,8 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 namespace UFODefense {
     /// <summary>
-    /// Missile rising from the ground at the pad's X. It disables itself when the collision
-    /// observer reports a hit.
+    /// Missile rising from the ground at the pad's X. It leaves an explosion and disables itself
+    /// when the collision observer reports a hit.
     /// </summary>
     class Missile : DrawableGameComponent {
         SpriteBatch m_spriteBatch;
@@ -54,6 +54,7 @@ namespace UFODefense {
             m_missRect.X = (int)(m_position.X - m_texture.Width / 2);
             m_missRect.Y = (int)(m_position.Y - m_texture.Height / 2);
             if (UFOCollisionObserver.Instance.Notify(m_missRect)) {
+                new Explosion(Game, m_spriteBatch, m_contentManager, m_position);
                 Enabled = false;
                 Visible = false;
             }

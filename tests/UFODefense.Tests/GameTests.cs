@@ -192,6 +192,45 @@ namespace UFODefense.Tests
             Assert.False(game.Components.OfType<Missile>().First().Enabled);
         }
 
+        [Fact]
+        public void AMissileHitLeavesAnExplosionThatAnimatesAndEnds()
+        {
+            Play.Run(Explosions);
+        }
+
+        static IEnumerable Explosions(Game1 game, Play play)
+        {
+            List<UFO> ufos = Play.Get<List<UFO>>(game, "m_ufos");
+            play.Mouse(100, 100);
+            while (ufos.Count < 1) yield return null;
+            UFO target = ufos[0];
+            Play.Xdo("keydown space");
+            while (!game.Components.OfType<Explosion>().Any())
+            {
+                Play.Place(target, Definitions.GUN_X - 25, 250);
+                yield return null;
+            }
+            Play.Xdo("keyup space");
+            Explosion explosion = game.Components.OfType<Explosion>().Single();
+            Vector2 at = Play.Get<Vector2>(explosion, "m_position");
+            Assert.Equal(at, Play.Get<Vector2>(game.Components.OfType<Missile>().Single(), "m_position"));
+
+            var frames = new List<int>();
+            double since = play.Ms;
+            while (explosion.Enabled)
+            {
+                yield return null;
+                int frame = Play.Get<int>(explosion, "m_frame");
+                if (frames.Count == 0 || frames.Last() != frame) frames.Add(frame);
+                if (frame == 5 && explosion.Visible)
+                    Assert.Equal(Colour(game, "GFX/explosionF6"), play.Pixel((int)at.X, (int)at.Y));
+            }
+            Assert.Equal(Enumerable.Range(0, Definitions.EXPLOSION_FRAMES), frames);
+            Assert.InRange(play.Ms - since, Definitions.EXPLOSION_LIFETIME, Definitions.EXPLOSION_LIFETIME + 50);
+            Assert.False(explosion.Visible);
+            for (int i = 0; i < 10; i++) yield return null;
+        }
+
         static MissilePad Pad(Game1 game) => Play.Get<MissilePad>(game, "m_missilepad");
 
         static float X(MissilePad pad) => Play.Get<float>(pad, "m_posX");
