@@ -175,19 +175,19 @@ namespace UFODefense.Tests
 
             Play.Xdo("keydown space");
             var launched = new List<double>();
-            var climbs = new List<float>();
+            var climbs = new List<Vector2>();
             while (launched.Count < 2)
             {
                 if (target.Enabled) Play.Place(target, Definitions.GUN_X - 25, 150);
                 List<Missile> missiles = game.Components.OfType<Missile>().ToList();
                 if (missiles.Count > launched.Count) launched.Add(play.Ms);
-                if (climbs.Count < 4 && missiles.Count > 0) climbs.Add(Play.Get<Vector2>(missiles[0], "m_position").Y);
+                if (climbs.Count < 4 && missiles.Count > 0) climbs.Add(Play.Get<Vector2>(missiles[0], "m_position"));
                 yield return null;
             }
             Play.Xdo("keyup space");
             Assert.True(launched[1] - launched[0] > Definitions.MISSILE_COOLDOWN);
-            Assert.Equal(Definitions.GROUND_Y, climbs[0]);
-            Assert.True(climbs[1] - climbs[2] < climbs[2] - climbs[3]);
+            Assert.Equal(new Vector2(Definitions.GUN_X, Definitions.GROUND_Y), climbs[0]);
+            Assert.True(climbs[1].Y - climbs[2].Y < climbs[2].Y - climbs[3].Y);
             Assert.False(target.Enabled);
             Assert.False(game.Components.OfType<Missile>().First().Enabled);
         }
