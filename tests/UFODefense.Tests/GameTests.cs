@@ -25,7 +25,7 @@ namespace UFODefense.Tests
             play.Mouse(200, 150);
             MissilePad pad = Pad(game);
             while (Play.Get<Vector2>(pad, "m_target") != new Vector2(200, 150)) yield return null;
-            yield return null;
+            for (int drawn = play.Draws; play.Draws == drawn; ) yield return null;
             Assert.False(game.IsMouseVisible);
             int ground = (int)Definitions.GROUND_Y;
             Assert.Equal(game.GraphicsDevice.Viewport.Height / 10, game.GraphicsDevice.Viewport.Height - ground);

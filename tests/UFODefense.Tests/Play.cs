@@ -14,7 +14,7 @@ namespace UFODefense.Tests
     /// Runs Game1 in its real loop (Game.Run) under the X display and steps a test's script once
     /// per update, before the game's own components. Real input comes from xdotool.
     /// </summary>
-    sealed class Play : GameComponent
+    sealed class Play : DrawableGameComponent
     {
         const int MAX_UPDATES = 900;
         readonly IEnumerator m_script;
@@ -23,6 +23,9 @@ namespace UFODefense.Tests
         int m_updates;
 
         public GameTime Time { get; private set; }
+
+        /// <summary>Draws so far; a slow game runs several updates before it draws.</summary>
+        public int Draws { get; private set; }
 
         Play(Game1 game, Func<Game1, Play, IEnumerable> script) : base(game)
         {
@@ -63,6 +66,8 @@ namespace UFODefense.Tests
             }
             if (m_done || m_failure != null || m_updates > MAX_UPDATES) Game.Exit();
         }
+
+        public override void Draw(GameTime gameTime) => Draws++;
 
         public double Ms => Time.TotalGameTime.TotalMilliseconds;
 
