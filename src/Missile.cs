@@ -7,7 +7,8 @@ using Microsoft.Xna.Framework.Media;
 namespace UFODefense {
     /// <summary>
     /// Missile rising from the ground at the pad's X. It leaves an explosion and disables itself
-    /// when the collision observer reports a hit.
+    /// when the collision observer reports a hit, and disables itself when it leaves the top of
+    /// the screen.
     /// </summary>
     class Missile : DrawableGameComponent {
         SpriteBatch m_spriteBatch;
@@ -55,6 +56,10 @@ namespace UFODefense {
             m_missRect.Y = (int)(m_position.Y - m_texture.Height / 2);
             if (UFOCollisionObserver.Instance.Notify(m_missRect)) {
                 new Explosion(Game, m_spriteBatch, m_contentManager, m_position);
+                Enabled = false;
+                Visible = false;
+            }
+            else if (m_missRect.Bottom < Definitions.SCREEN_MIN_Y) {
                 Enabled = false;
                 Visible = false;
             }
