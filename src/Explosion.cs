@@ -30,8 +30,8 @@ namespace UFODefense {
         }
 
         public override void Initialize() {
-            // Ten slots, one per explosionF texture, matching EXPLOSION_FRAMES.
-            m_explosionFrames = new Texture2D[10];
+            // One slot per explosionF texture.
+            m_explosionFrames = new Texture2D[Definitions.EXPLOSION_FRAMES];
             m_timeSet = false;
             base.Initialize();
         }

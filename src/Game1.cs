@@ -139,7 +139,7 @@ namespace UFODefense
             }
 
             //if 1000ms passed since last UFO was created
-            if((gameTime.TotalGameTime.TotalMilliseconds - m_lastUFOCreation) > 1000)
+            if((gameTime.TotalGameTime.TotalMilliseconds - m_lastUFOCreation) > Definitions.UFO_SPAWN_INTERVAL)
             {
                 //create new UFO
                 UFO ufo = new UFO(this, m_spriteBatch, Content, m_ground, m_randomizer);

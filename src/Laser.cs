@@ -50,9 +50,8 @@ namespace UFODefense {
                 m_creationTime = gameTime.TotalGameTime.TotalMilliseconds;
                 m_timeSet = true;
             }
-            // 300 ms equals LASER_LIFETIME (1500 / 5). Disabling stops further updates and
-            // drawing.
-            if ((gameTime.TotalGameTime.TotalMilliseconds - m_creationTime) > 300) {
+            // Disabling stops further updates and drawing.
+            if ((gameTime.TotalGameTime.TotalMilliseconds - m_creationTime) > Definitions.LASER_LIFETIME) {
                 Enabled = false;
                 Visible = false;
             }

@@ -44,7 +44,7 @@ namespace UFODefense {
             m_Xlocation = startLocationX;
             m_Ylocation = minY;
             m_location = new Rectangle(startLocationX, minY, Definitions.UFO_WIDTH, Definitions.UFO_HEIGHT);
-            m_speed = 1;
+            m_speed = Definitions.UFO_MIN_SPEED;
             NewTarget();
             base.Initialize();
         }
