@@ -62,7 +62,7 @@ namespace UFODefense {
             // Ground is the bottom tenth, with integer division: height 768 gives 768 - 76 = 692.
             GROUND_Y = m_viewPort.Height - ( m_viewPort.Height / 10 );
             GUN_X = m_viewPort.Width / 2;
-            GUN_Y = (Definitions.GROUND_Y);
+            GUN_Y = GROUND_Y;
             // Reset on each construction. MissilePad.LoadContent later lifts it, and a new
             // instance would undo that.
             GUN_TIP_Y = GUN_Y;

@@ -107,8 +107,6 @@ namespace UFODefense
 
             //load the song
             m_song = Content.Load<Song>("Music/MainTheme");
-            //get the song duration
-            TimeSpan timePlayed = m_song.Duration;
 
             //load the ground texture
             m_groundT = Content.Load<Texture2D>("GFX/ground");
