@@ -72,8 +72,8 @@ namespace UFODefense {
             else m_Ylocation += Definitions.UFO_SPEED_FACTOR * m_Yspeed;
 
             // Keeps the whole sprite inside the right edge.
-            float maxWidth = Definitions.SCREEN_MAX_X - Definitions.UFO_WIDTH;
-            if (m_Xlocation > maxWidth) m_Xlocation = maxWidth;
+            float maxX = Definitions.SCREEN_MAX_X - Definitions.UFO_WIDTH;
+            if (m_Xlocation > maxX) m_Xlocation = maxX;
 
             
 

@@ -13,17 +13,17 @@ namespace UFODefense
     class UFOCollisionObserver
     {
         //static UFOCollisionObserver object
-        static UFOCollisionObserver us;
+        static UFOCollisionObserver m_instance;
         //static property for access
         public static UFOCollisionObserver Instance
         {
             get
             {
                 // Created on first access, so every caller shares one list of observed UFOs.
-                if(us == null)
-                    us = new UFOCollisionObserver();
+                if(m_instance == null)
+                    m_instance = new UFOCollisionObserver();
 
-                return us;
+                return m_instance;
             }
         }
 
@@ -148,7 +148,7 @@ namespace UFODefense
             Vector2 lineBV = new Vector2();
             Vector2 lineAB = new Vector2();
             Vector2 lineResult = Vector2.Zero;
-            float lineScalar1;
+            float lineS;
 
             // Segment A is a1 + r*AV and segment B is b1 + s*BV for r and s in [0, 1].
             lineAV = a2 - a1;
@@ -157,29 +157,28 @@ namespace UFODefense
             // The 2D cross product of the two directions. Zero means the lines are parallel or
             // collinear, or a segment has zero length. Returning false here also avoids dividing
             // by zero below, so overlapping collinear segments never count as a hit.
-            float lineS = (lineAV.X * lineBV.Y) - (lineAV.Y * lineBV.X);
-            if(lineS == 0)
+            float lineCross = (lineAV.X * lineBV.Y) - (lineAV.Y * lineBV.X);
+            if(lineCross == 0)
             {
                 return false;
             }
 
             lineAB = b1 - a1;
 
-            float lineR = (lineAB.X * lineBV.Y - lineAB.Y * lineBV.X) / lineS;
+            float lineR = (lineAB.X * lineBV.Y - lineAB.Y * lineBV.X) / lineCross;
             if(lineR < 0 || lineR > 1)
             {
                 return false;
             }
 
-            // The same fraction along B. It is also 0.5 in the example. Both bounds are inclusive,
-            // so touching an endpoint counts.
-            lineScalar1 = (lineAB.X * lineAV.Y - lineAB.Y * lineAV.X) / lineS;
-            if(lineScalar1 < 0 || lineScalar1 > 1)
+            // The same fraction along B. Both bounds are inclusive, so touching an endpoint counts.
+            lineS = (lineAB.X * lineAV.Y - lineAB.Y * lineAV.X) / lineCross;
+            if(lineS < 0 || lineS > 1)
             {
                 return false;
             }
 
-            // This is the crossing point, (5,0) in the example.
+            // This is the crossing point.
             lineResult = a1 + lineR * lineAV;
             return true;
         }

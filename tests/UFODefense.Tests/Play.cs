@@ -36,7 +36,7 @@ namespace UFODefense.Tests
         public static void Run(Func<Game1, Play, IEnumerable> script)
         {
             // The observer is one per process; the previous game's UFOs must not linger in it.
-            typeof(UFOCollisionObserver).GetField("us", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(UFOCollisionObserver).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             Play play;
             using (var game = new Game1())
             {
