@@ -108,24 +108,24 @@ namespace UFODefense {
                     m_actualTarget.X = 0;
                     // This reduces to gun.Y - |slope| * gun.X. Gun (400, 500), target (200, 400):
                     // slope 0.5, end point (0, 300).
-                    m_actualTarget.Y = Definitions.SCREEN_MAX_Y - ( Definitions.SCREEN_MAX_Y - m_gun.Y ) - (float)Math.Abs( slope ) * m_gun.X; 
+                    m_actualTarget.Y = Definitions.SCREEN_MAX_Y - ( Definitions.SCREEN_MAX_Y - m_gun.Y ) - Math.Abs( slope ) * m_gun.X; 
                 } else {// Hits the top wall before the left wall
                     float multiplier = run / rise;
                     m_actualTarget.Y = 0;
-                    float distCovered = (float)Math.Abs(multiplier) * Definitions.FROM_GUN_TO_TOP;
+                    float distCovered = Math.Abs(multiplier) * Definitions.FROM_GUN_TO_TOP;
                     m_actualTarget.X = m_gun.X - distCovered;
                 }
             } else { // numbers are being incremented toward X = max
                 if ((Math.Abs(slope) * (Definitions.SCREEN_MAX_X - m_gun.X)) < Definitions.FROM_GUN_TO_TOP) {// Hits the right wall before the top wall
 
                     m_actualTarget.X = Definitions.SCREEN_MAX_X;
-                    m_actualTarget.Y = Definitions.SCREEN_MAX_Y - ( Definitions.SCREEN_MAX_Y  - m_gun.Y ) -  (float)Math.Abs(slope) * ( Definitions.SCREEN_MAX_X - m_gun.X );
+                    m_actualTarget.Y = Definitions.SCREEN_MAX_Y - ( Definitions.SCREEN_MAX_Y  - m_gun.Y ) -  Math.Abs(slope) * ( Definitions.SCREEN_MAX_X - m_gun.X );
                 } else {// Hits the top wall before the right wall
                     // A vertical aim has run 0 and an infinite slope, so it lands here with
                     // multiplier 0 and ends straight above the gun.
                     float multiplier = run / rise;
                     m_actualTarget.Y = 0;
-                    float distCovered = (float)Math.Abs(multiplier) * Definitions.FROM_GUN_TO_TOP;
+                    float distCovered = Math.Abs(multiplier) * Definitions.FROM_GUN_TO_TOP;
                     m_actualTarget.X = m_gun.X + distCovered;
                 }
             }
